@@ -21,6 +21,8 @@ namespace Managers
         /// </summary>
         private static SaveData _data = new SaveData();
 
+        static GlobalData() => LoadData();
+
         private static string SavePath =>
             Path.Combine(Application.persistentDataPath, "globaldata.json");
 
