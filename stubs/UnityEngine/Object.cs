@@ -177,16 +177,6 @@ namespace UnityEngine
 
         public static GameObject[] FindGameObjectsWithTag(string tag) =>
             Simulation.SceneObjects().Where(go => go.tag == tag && go.activeInHierarchy).ToArray();
-
-        public override string name
-        {
-            get => base.name;
-            set
-            {
-                base.name = value;
-                foreach (var c in components) c.name = value;
-            }
-        }
     }
 
     public class Component : Object
@@ -200,6 +190,16 @@ namespace UnityEngine
         }
 
         public Transform transform => gameObject.transform;
+
+        public override string name
+        {
+            get => gameObject != null ? gameObject.name : base.name;
+            set
+            {
+                if (gameObject != null) gameObject.name = value;
+                else base.name = value;
+            }
+        }
 
         public string tag
         {
