@@ -206,6 +206,9 @@ namespace Tests
             Run("click PreviousPage", "click PreviousPage");
             Assert.Equal(0, DiaryManager.Instance.currentDayNumber.Value);
             Assert.Equal(DiaryManager.Instance.diaryDaysToShow[0].contentTexts[1], ui.contentTextLeft.text);
+
+            Run("click NextPage", "click CloseDiary", "click Diary", "click NextPage", "click NextPage");
+            Assert.Equal(DiaryManager.Instance.diaryDaysToShow[1].headerText, ui.headerText.text);
         }
 
         [Fact]

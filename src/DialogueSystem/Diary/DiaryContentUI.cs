@@ -69,6 +69,7 @@ namespace DialogueSystem.Diary
             previousButtonTween.Pause();
             // set and display ui
             currentDay = DiaryManager.Instance.diaryDaysToShow[0];
+            DiaryManager.Instance.currentDayNumber.Value = 0;
 
             headerText.text = currentDay.headerText;
 
