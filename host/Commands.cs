@@ -162,7 +162,10 @@ namespace Host
                     return "[" + string.Join(", ", items) + "]";
             }
             var property = value.GetType().GetProperty("Value");
-            return property != null ? Format(property.GetValue(value)) : value.ToString();
+            if (property != null) return Format(property.GetValue(value));
+            if (!value.GetType().IsDefined(typeof(SerializableAttribute), false) || value.GetType().IsValueType) return value.ToString();
+            var fields = value.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public).Select(f => $"{f.Name}={Format(f.GetValue(value))}");
+            return "{" + string.Join(" ", fields) + "}";
         }
     }
 }

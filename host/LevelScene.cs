@@ -248,10 +248,11 @@ namespace Host
             var anchor = Obj("SpringAnchor");
             anchor.Add<Rigidbody2D>(("isKinematic", true));
             var breakParticles = Obj("SpringBreakParticles", anchor.transform).Add<ParticleSystem>();
+            // Before SpringUtil, whose RequireComponent would otherwise add a second, unconfigured joint.
+            anchor.Add<SpringJoint2D>(("frequency", 1f), ("dampingRatio", 0.5f), ("breakForce", 100f));
             anchor.Add<SpringUtil>(("dampingValueOnBreak", 3f), ("rigidbody2D", anchor.GetComponent<Rigidbody2D>()),
                 ("defaultColor", Color.white), ("breakColor", Color.red), ("lineMinWidth", 0.02f), ("lineMaxWidth", 0.1f),
                 ("springBrokePS", breakParticles));
-            anchor.Add<SpringJoint2D>(("frequency", 1f), ("dampingRatio", 0.5f), ("breakForce", 100f));
             anchor.SetActive(false);
             Obj("PickupManager").Add<PickupManager>(("springAnchor", anchor));
             var banana = Draggable(HazardObject("Banana", "Interactable", Obj("Banana", null, -2f, 4.5f)), 0.3f);

@@ -46,11 +46,12 @@ namespace Host
             cam.Add<Camera>(("orthographicSize", 6f));
 
             var audio = Obj("AudioManager");
-            AudioSource Source(string name, bool loop = false) => Obj(name, audio.transform).Add<AudioSource>(("loop", loop));
+            AudioSource Source(string name, bool loop = false, string clip = null) =>
+                Obj(name, audio.transform).Add<AudioSource>(("loop", loop), ("clip", clip == null ? null : Clip(clip)));
             var clips = new List<(string, object)>
             {
-                ("musicSource", Source("Music", true)), ("fireSfxSource", Source("FireLoop", true)),
-                ("sfxSource", Source("Sfx")), ("cleanPuddleSource", Source("CleanPuddle", true)),
+                ("musicSource", Source("Music", true)), ("fireSfxSource", Source("FireLoop", true, "fireLoop")),
+                ("sfxSource", Source("Sfx")), ("cleanPuddleSource", Source("CleanPuddle", true, "cleanPuddle")),
             };
             foreach (var field in new[] { "loseMusic", "stoveClip", "toiletClip", "bathtubClip", "exclamationClip", "catHungryClip",
                          "catWantsPetsClip", "catSatisfiedClip", "catPeeClip", "catDeathClip", "springSnapClip", "insertClip",

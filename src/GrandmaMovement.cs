@@ -49,7 +49,8 @@ public class GrandmaMovement : MonoBehaviour
         float distance = toNext.magnitude;
         float step = speed * Time.deltaTime;
 
-        if (distance > 0f && fieldOfView != null)
+        // A float leftover below normalize's 1e-5 would read as angle 0 and turn the cone to the right.
+        if (distance > 1e-4f && fieldOfView != null)
         {
             fieldOfView.SetAimDirection(toNext);
         }
