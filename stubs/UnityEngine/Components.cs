@@ -14,8 +14,6 @@ namespace UnityEngine
         public Sprite(string name) { this.name = name; }
     }
 
-    public class Texture : Object { }
-
     public class Shader : Object
     {
         private static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
@@ -131,10 +129,8 @@ namespace UnityEngine
         public AnimationCurve widthCurve = new AnimationCurve();
         private Vector3[] positions = new Vector3[2];
 
-        public int positionCount => positions.Length;
         public void SetPositions(Vector3[] newPositions) => positions = (Vector3[])newPositions.Clone();
         public void SetPosition(int index, Vector3 position) => positions[index] = position;
-        public Vector3 GetPosition(int index) => positions[index];
     }
 
     public struct AnimatorStateInfo
@@ -151,8 +147,6 @@ namespace UnityEngine
         private float normalizedTime;
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { normalizedTime = normalizedTime };
-        public void SetTrigger(string name) => normalizedTime = 0f;
-        public void Play(string stateName) => normalizedTime = 0f;
 
         internal override void EngineUpdate() => normalizedTime += Time.deltaTime * speed;
     }
@@ -179,8 +173,6 @@ namespace UnityEngine
             isPlaying = true;
             Debug.Log($"[particles] {name} plays");
         }
-
-        public void Stop() => isPlaying = false;
 
         public struct EmissionModule
         {
@@ -226,7 +218,6 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop;
-        public float volume = 1f;
         public bool isPlaying { get; private set; }
 
         public void Play()
@@ -261,7 +252,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 5f;
-        public bool orthographic = true;
 
         public static Camera main
         {

@@ -30,8 +30,6 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) => pressedThisFrame.Contains(key);
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out var v) ? v : 0f;
         public static float GetAxisRaw(string axisName) => GetAxis(axisName);
-        public static bool GetMouseButton(int button) => button == 0 && buttonHeld;
-        public static bool GetMouseButtonDown(int button) => button == 0 && buttonHeld && !buttonWasHeld;
         public static bool GetMouseButtonUp(int button) => button == 0 && !buttonHeld && buttonWasHeld;
 
         // ---------------- Set by the host (stub-only) ----------------

@@ -29,8 +29,6 @@ namespace UnityEngine
             set => m_Name = value;
         }
 
-        public int GetInstanceID() => instanceId;
-
         internal void MarkDestroyed()
         {
             if (isDestroyed) return;
@@ -246,7 +244,6 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) => Simulation.StartCoroutine(this, routine);
         public void StopCoroutine(Coroutine routine) => Simulation.StopCoroutine(routine);
-        public void StopAllCoroutines() => Simulation.StopAllCoroutines(this);
     }
 
     public class ScriptableObject : Object

@@ -61,7 +61,7 @@ namespace UnityEngine
 
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size = Vector2.one;
+        public Vector2 size = new Vector2(1f, 1f);
 
         public override Bounds bounds => new Bounds(worldCenter, new Vector3(size.x, size.y, 0f));
 
@@ -104,8 +104,6 @@ namespace UnityEngine
         public float linearDamping;
         public bool isKinematic;
         internal Vector2 force;
-
-        public void AddForce(Vector2 f) => force += f;
     }
 
     public abstract class Joint2D : Behaviour

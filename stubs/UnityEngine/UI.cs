@@ -19,7 +19,6 @@ namespace UnityEngine.UI
 
     public class RawImage : Graphic
     {
-        public Texture texture;
     }
 
     public class Button : MonoBehaviour
@@ -39,7 +38,6 @@ namespace UnityEngine.EventSystems
     public class PointerEventData
     {
         public PointerEventData(EventSystem eventSystem) { }
-        public Vector2 position;
     }
 
     public interface IEventSystemHandler { }
