@@ -159,7 +159,9 @@ namespace Host
             bowlObject.Add<BoxCollider2D>();
             var bowl = bowlObject.Add<Bowl>(("renderer", bowlRenderer), ("fullSprite", bowlRenderer.sprite),
                 ("emptySprite", Sprite("BowlEmpty")), ("loopingScale", bowlObject.Add<LoopingScale>()));
-            bowlObject.Add<ActionAdvertiser>(("actionName", "Bowl"), ("needName", "Food"), ("icon", Sprite("BowlIcon")), ("progressDuration", 2));
+            // The cat eats standing just above its bowl, so the bowl itself stays clickable.
+            Obj("BowlSpot", null, -4f, -3.9f).Add<ActionAdvertiser>(("actionName", "Bowl"), ("needName", "Food"),
+                ("icon", Sprite("BowlIcon")), ("progressDuration", 2));
             var petting = Advertiser("PettingSpot", -1.5f, -4.5f, "Petting", "Pleasure", 1);
             var catBed = Advertiser("CatBed", 4.5f, -4.5f, "CatBed", "Sleep", 3);
 

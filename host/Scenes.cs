@@ -133,12 +133,13 @@ namespace Host
         }
 
         /// <summary>
-        /// The intro's pause menu; its manager keeps itself across scene loads.
+        /// The intro's pause canvas; its manager keeps itself, and so its menu, across scene loads.
         /// </summary>
-        private static void IntroPause(Transform canvas)
+        private static void IntroPause()
         {
-            var pause = Panel("IntroPauseMenu", canvas, false);
-            var manager = Obj("UIManagerIntro").Add<UIManagerIntro>(("pauseMenu", pause));
+            var canvas = Canvas("UIManagerIntro");
+            var pause = Panel("IntroPauseMenu", canvas.transform, false);
+            var manager = canvas.Add<UIManagerIntro>(("pauseMenu", pause));
             Button("IntroResume", pause.transform, manager.OnUnpauseButton);
             Button("IntroMainMenu", pause.transform, () => manager.OnMainMenuButton("MainMenu"));
         }
@@ -153,7 +154,7 @@ namespace Host
             var timeline = Obj("Timeline", directory.transform);
             timeline.Add<PlayableDirector>();
             timeline.SetActive(false);
-            IntroPause(canvas.transform);
+            IntroPause();
             var levels = Obj("LevelSelectionController").Add<LevelSelectionController>();
             Button("Continue", canvas.transform, levels.OnIntroSceneButton);
         }
@@ -169,7 +170,7 @@ namespace Host
             Button("MainMenuButton", canvas.transform, levels.OnMainMenuButton);
             Button("IntroButton", canvas.transform, levels.OnIntroSceneButton);
             Obj("InputBuffer").Add<InputBufferOnSceneLoad>(("levelButtons", new[] { level1, level2, level3 }), ("delayInSeconds", 2f));
-            IntroPause(canvas.transform);
+            IntroPause();
 
             var dialogue = Obj("DialogueManager").AddComponent<DialogueManager>();
             NoteWindow(canvas.transform, dialogue);

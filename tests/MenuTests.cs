@@ -137,6 +137,7 @@ namespace Tests
             Assert.Equal(0f, Time.timeScale);
             Run("click IntroResume", "click Continue", "wait 0.1", "key Escape");
             Assert.Equal("IntroScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            Assert.True(Find("IntroPauseMenu").activeSelf);
             Assert.Equal(0f, Time.timeScale);
         }
 

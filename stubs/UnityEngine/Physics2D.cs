@@ -206,10 +206,10 @@ namespace UnityEngine
         public static void SyncTransforms() { }
 
         /// <summary>
-        /// The collider the pointer is over, nearest the camera (lowest z) first, skipping "Ignore Raycast".
+        /// The collider the pointer is over, nearest the camera (lowest z) first, then the newest, skipping "Ignore Raycast".
         /// </summary>
         internal static Collider2D PointerTarget(Vector2 point) =>
-            ActiveColliders().Where(c => c.gameObject.layer != 2 && c.OverlapPoint(point))
+            ActiveColliders().Where(c => c.gameObject.layer != 2 && c.OverlapPoint(point)).Reverse()
                 .OrderBy(c => c.transform.position.z).FirstOrDefault();
 
         internal static bool Overlaps(Collider2D a, Collider2D b)
