@@ -59,7 +59,6 @@ namespace Host
             {
                 clips.Add((field, Clip(field.Replace("Clip", ""))));
             }
-            clips.Add(("fireSfxSource", audio.transform.Find("FireLoop").GetComponent<AudioSource>()));
             audio.Add<AudioManager>(clips.ToArray());
             Obj("SceneMusic").Add<SceneMusic>(("musicClip", Clip(music)));
             return cam;

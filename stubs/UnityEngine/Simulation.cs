@@ -153,9 +153,7 @@ namespace UnityEngine
         internal static IEnumerable<T> SceneComponents<T>() =>
             SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.Where(c => !c.isDestroyed).OfType<T>());
 
-        internal static IEnumerable<T> FindAll<T>() where T : Object => SceneComponentsOrObjects<T>();
-
-        private static IEnumerable<T> SceneComponentsOrObjects<T>() where T : Object
+        internal static IEnumerable<T> FindAll<T>() where T : Object
         {
             if (typeof(T) == typeof(GameObject)) return SceneObjects().Where(g => g.activeInHierarchy).Cast<T>();
             return SceneComponents<T>();
