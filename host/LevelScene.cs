@@ -17,7 +17,7 @@ namespace Host
 {
     /// <summary>
     /// One builder for the levels, with per-level values: grandma's stations along y = 0, the player's
-    /// hazards along y = 4.5 and the cat's things along y = -4.5.
+    /// hazards along y = 4.5, and the carpet and the cat's things beside her line, where her cone reaches.
     /// </summary>
     public static partial class Scenes
     {
@@ -142,9 +142,9 @@ namespace Host
             grandma.Add<GrandmaMovement>(("speed", 2f), ("fieldOfView", fov));
             grandmaAI.needs = new List<Need>
             {
-                Need("Hunger", 100f, 0.8f, global::Need.NeedType.Linear),
-                Need("Bladder", 100f, 1f, global::Need.NeedType.Exponential),
-                Need("Hygiene", 60f, 0.5f, global::Need.NeedType.Parabolic),
+                Need("Hunger", 70f, 0.8f, global::Need.NeedType.Linear),
+                Need("Bladder", 60f, 1f, global::Need.NeedType.Exponential),
+                Need("Hygiene", 70f, 0.5f, global::Need.NeedType.Linear),
                 Need("Fun", 60f, 1f, global::Need.NeedType.Linear),
                 Need("Energy", 100f, 0.3f, global::Need.NeedType.Linear),
             };
@@ -154,18 +154,18 @@ namespace Host
             grandmaAI.showActionProgress = true;
 
             // The cat and its things.
-            var bowlObject = Obj("Bowl", null, -4f, -4.5f);
+            var bowlObject = Obj("Bowl", null, -4f, -1.2f);
             var bowlRenderer = bowlObject.Renderer("BowlFull");
             bowlObject.Add<BoxCollider2D>();
             var bowl = bowlObject.Add<Bowl>(("renderer", bowlRenderer), ("fullSprite", bowlRenderer.sprite),
                 ("emptySprite", Sprite("BowlEmpty")), ("loopingScale", bowlObject.Add<LoopingScale>()));
             // The cat eats standing just above its bowl, so the bowl itself stays clickable.
-            Obj("BowlSpot", null, -4f, -3.9f).Add<ActionAdvertiser>(("actionName", "Bowl"), ("needName", "Food"),
+            Obj("BowlSpot", null, -4f, -0.6f).Add<ActionAdvertiser>(("actionName", "Bowl"), ("needName", "Food"),
                 ("icon", Sprite("BowlIcon")), ("progressDuration", 2));
-            var petting = Advertiser("PettingSpot", -1.5f, -4.5f, "Petting", "Pleasure", 1);
-            var catBed = Advertiser("CatBed", 4.5f, -4.5f, "CatBed", "Sleep", 3);
+            var petting = Advertiser("PettingSpot", -1.5f, -1.2f, "Petting", "Pleasure", 1);
+            var catBed = Advertiser("CatBed", 4.5f, -1.2f, "CatBed", "Sleep", 3);
 
-            var cat = Obj("Cat", null, 0f, -4.5f);
+            var cat = Obj("Cat", null, 0f, -1.2f);
             var catRenderer = cat.Renderer("Cat");
             cat.Add<Animator>();
             cat.Add<CircleCollider2D>(("radius", 0.4f));
@@ -181,7 +181,7 @@ namespace Host
             Obj("BubblesSmall", bubbles.transform).Add<ParticleSystem>();
             Obj("BubblesLarge", bubbles.transform).Add<ParticleSystem>();
 
-            var litterObject = Obj("Litterbox", null, 2f, -4.5f);
+            var litterObject = Obj("Litterbox", null, 2f, -1.2f);
             var boxNoCat = Obj("BoxNoCat", litterObject.transform);
             var boxWithCat = Obj("BoxWithCat", litterObject.transform);
             boxWithCat.Renderer("LitterboxWithCat");
@@ -192,7 +192,8 @@ namespace Host
             var litterAdvertiser = litterObject.Add<ActionAdvertiser>(("actionName", "Litterbox"), ("needName", "Litter"),
                 ("icon", Sprite("LitterboxIcon")), ("progressDuration", 2));
 
-            var deadCat = HazardObject("DeadCat", "Interactable", Obj("DeadCat", null, 0f, -4.5f));
+            // A child of the cat, so it shows where the cat starved.
+            var deadCat = HazardObject("DeadCat", "Interactable", Obj("DeadCat", cat.transform));
             deadCat.Add<CircleCollider2D>(("radius", 0.4f));
             deadCat.Add<ActionAdvertiser>(("actionName", "DeadCat"));
             deadCat.SetActive(false);
@@ -225,9 +226,9 @@ namespace Host
             ignitable.layer = IgnitableLayer;
             ignitable.Add<CircleCollider2D>(("isTrigger", true));
             ignitable.Add<Ignitable>(("firePrefab", fire), ("spreadDelay", 6f));
-            var carpet = Obj("Carpet", null, 6f, 4.5f);
+            var carpet = Obj("Carpet", null, 6f, 1.5f);
             carpet.tag = "IgnitableArea";
-            carpet.Add<TilemapRenderer>().bounds = new Bounds(new Vector3(6f, 4.5f, 0f), new Vector3(3f, 2f, 0f));
+            carpet.Add<TilemapRenderer>().bounds = new Bounds(new Vector3(6f, 1.5f, 0f), new Vector3(3f, 2f, 0f));
             Obj("IgnitableManager").Add<IgnitableManager>(("ignitableRadius", 0.5f), ("ignitablePrefab", ignitable));
             Draggable(HazardObject("Candle", "Fire", Obj("Candle", null, 3f, 3f)), 0.3f, true);
 
@@ -237,10 +238,7 @@ namespace Host
             spray.Add<ParticleSystem>();
             spray.SetActive(false);
             extinguisher.Add<FireExtinguisher>(("extinguish_PS", spray));
-            var house = Obj("ExtinguisherHouse", null, -6f, 4.5f);
-            house.layer = IgnoreRaycastLayer;
-            house.Add<BoxCollider2D>(("size", new Vector2(1.5f, 1.5f)), ("isTrigger", true));
-            house.Add<ExtinguisherHouse>(("target", extinguisher.transform));
+            Obj("ExtinguisherHouse", null, -6f, 4.5f).Add<ExtinguisherHouse>(("target", extinguisher.transform));
             var cue = Obj("ExtinguisherCue", null, -6f, 5.6f);
             cue.Add<FireExtinguisherVisualCue>(("fireExtinguisherIcon", Obj("CueIcon", cue.transform).Renderer("ExtinguisherIcon")),
                 ("background", Obj("CueBackground", cue.transform).Renderer("CueBackground")), ("pulseDuration", 0.5f),

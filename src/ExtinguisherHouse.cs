@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// The fire extinguisher's home. isTargetInside follows whether the extinguisher lies inside this
-/// object's 2D collider, checked every frame.
+/// object's area (size, centred on its position), checked every frame. The area is no collider, so
+/// the extinguisher resting here gets no trigger messages from it.
 /// </summary>
 public class ExtinguisherHouse : MonoBehaviour
 {
@@ -12,13 +13,11 @@ public class ExtinguisherHouse : MonoBehaviour
     public BoolReactiveProperty isTargetInside = new BoolReactiveProperty(true);
 
     [SerializeField] private Transform target; // the fire extinguisher
-
-    private Collider2D houseCollider;
+    [SerializeField] private Vector2 size = new Vector2(1.5f, 1.5f);
 
     void Awake()
     {
         Instance = this;
-        houseCollider = GetComponent<Collider2D>();
         // Set here so subscribers in Start already see the starting state.
         isTargetInside.Value = IsTargetInside2D();
     }
@@ -30,6 +29,7 @@ public class ExtinguisherHouse : MonoBehaviour
 
     public bool IsTargetInside2D()
     {
-        return houseCollider.OverlapPoint(target.position);
+        Vector3 offset = target.position - transform.position;
+        return Mathf.Abs(offset.x) <= size.x / 2f && Mathf.Abs(offset.y) <= size.y / 2f;
     }
 }

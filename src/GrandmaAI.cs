@@ -154,6 +154,7 @@ public class GrandmaAI : UtilityAI
                 foundInteractable = true;
                 // Destroy takes effect at the end of the frame, so the GetComponent calls below
                 // still see the object.
+                col.gameObject.SetActive(false); // out of the cone at once
                 Destroy(col.gameObject); // removes from scene
                 if(col.gameObject.GetComponent<ActionAdvertiser>()?.actionName == "Banana")
                 {

@@ -32,7 +32,8 @@ public class UIManagerIntro : MonoBehaviour
 
     void Update()
     {
-        if (Input.GetKeyDown(KeyCode.Escape))
+        // A level's UIManager answers Escape there.
+        if (Input.GetKeyDown(KeyCode.Escape) && UIManager.Instance == null)
             TogglePause();
     }
 
@@ -66,7 +67,7 @@ public class UIManagerIntro : MonoBehaviour
 
     public void OnMainMenuButton(string mainMenuSceneName)
     {
-        Time.timeScale = 1f;
+        SetPaused(false);
         SceneManager.LoadScene(mainMenuSceneName);
     }
     public bool GetIsPaused()

@@ -76,48 +76,63 @@ namespace Tests
             Assert.Equal(2, Full("Heart"));
         }
 
-        [Theory]
-        [InlineData("Hunger", "stove", 2.1f)]
-        [InlineData("Bladder", "toilet", 2.1f)]
-        [InlineData("Hygiene", "bathtub", 4.1f)]
-        public void StationsPlayTheirSounds(string need, string clip, float seconds)
+        [Fact]
+        public void TheScenesNeedsSendHerToSeveralStationsWithTheirSounds()
         {
             Start("Level1");
-            NeedOf(Grandma, "Fun").value = 100f;
-            NeedOf(Grandma, need).value = 0f;
-            Run($"wait {seconds}");
-            Assert.Equal(1, Count($"[audio] Sfx plays once {clip}"));
+            Run("wait 28");
+            Assert.All(new[] { "stove", "toilet", "bathtub" }, clip => Assert.Equal(1, Count($"[audio] Sfx plays once {clip}")));
         }
 
         // J10
         [Fact]
-        public void GrandmaResolvesTheBananaSheWasShownAndItsTetherGoes()
+        public void GrandmaResolvesTheBananaSheSawDraggedOnce()
         {
             Start("Level1");
-            var banana = Find("Banana");
-            Grandma.NotifyInteractableSeen(banana.transform.position, banana.GetComponent<ActionAdvertiser>());
-            Run("mouse -2 4.5", "down", "wait 3.4");
-            Assert.True(Exists("Banana"));
-            Run("wait 0.1");
+            NeedOf(Grandma, "Energy").value = 0f;
+            Run("wait 1", "mouse -2 4.5", "down", "mouse -1.4 4.5");
+            for (int i = 0; i < 50 && Full("Sanity") == 3; i++) Run("wait 0.02");
+            Run("wait 1", "up", "wait 5.5");
             Assert.False(Exists("Banana"));
             Assert.Equal(2, Full("Heart"));
-            Assert.False(Find("SpringAnchor").GetComponent<LineRenderer>().enabled);
+            // Her cone does not queue again what she has just removed.
+            Run("wait 4");
+            Assert.DoesNotContain("No interactable found", Printed);
         }
 
         [Fact]
-        public void ResolvingADeadCatCostsTwoHeartsAndSeeingItASanityPoint()
+        public void ABananaResolvedWhileHeldTakesItsTetherAlong()
+        {
+            Start("Level1");
+            NeedOf(Grandma, "Energy").value = 0f;
+            Run("wait 1", "mouse -2 4.5", "down", "mouse -0.5 4.5", "wait 6");
+            var line = Find("SpringAnchor").GetComponent<LineRenderer>();
+            Assert.True(line.enabled);
+            Run("wait 1.5");
+            Assert.False(Exists("Banana"));
+            Assert.False(line.enabled);
+        }
+
+        // J14 and J10
+        [Fact]
+        public void StarvingWithAnEmptyBowlKillsTheCatWhereItStandsAndGrandmaFindsIt()
         {
             Start("Level1");
             NeedOf(Cat, "Food").value = 0f;
             Run("wait 0.02");
             Get<Bowl>("Bowl").Eat();
             Run("wait 3");
-            var deadCat = Find("DeadCat");
-            Assert.True(deadCat.activeSelf);
+            Assert.True(Find("DeadCat").activeInHierarchy);
+            Assert.Equal(Get<ActionAdvertiser>("BowlSpot").transform.position, Find("DeadCat").transform.position);
+            Assert.False(Get<SpriteRenderer>("Cat").enabled);
+            Assert.False(Cat.enabled);
+            Assert.Equal(1, Count("[audio] Sfx plays once catDeath"));
 
-            Grandma.NotifyInteractableSeen(deadCat.transform.position, deadCat.GetComponent<ActionAdvertiser>());
+            // She sees it from her walking line when she leaves the couch.
+            Run("wait 5.5");
             Assert.Equal(2, Full("Sanity"));
-            Run("wait 6");
+            Run("wait 3.5");
+            Assert.Contains("Grandma found a dead cat!", Printed);
             Assert.False(Exists("DeadCat"));
             Assert.Equal(1, Full("Heart"));
         }
@@ -302,12 +317,27 @@ namespace Tests
         }
 
         [Fact]
-        public void PausingWithATutorialOpenKeepsTimeRunning()
+        public void FromTheMainMenuOnlyTheLevelsPauseMenuAnswersEscape()
         {
-            Start("Level1");
-            Run("wait 0.1", "key Escape");
+            Start("MainMenu");
+            Run("click Start", "wait 0.1", "click Continue", "wait 2.2", "click Level1Button", "wait 0.1", "key Escape");
             Assert.True(Find("PauseMenu").activeSelf);
+            Assert.False(Find("IntroPauseMenu").activeSelf);
             Assert.Equal(1f, Time.timeScale);
+            var position = Find("Grandma").transform.position;
+            Run("wait 0.5");
+            Assert.NotEqual(position, Find("Grandma").transform.position);
+
+            Get<UIManager>("UIManager").ShowWin();
+            Run("key Escape", "key Escape");
+            Assert.Equal(0f, Time.timeScale);
+            Assert.False(Find("IntroPauseMenu").activeSelf);
+
+            Run("click WinMainMenu", "click Start", "wait 0.1", "key Escape", "click IntroMainMenu");
+            Assert.False(Find("IntroPauseMenu").activeSelf);
+            Run("click Start", "wait 0.1", "key Escape");
+            Assert.True(Find("IntroPauseMenu").activeSelf);
+            Assert.Equal(0f, Time.timeScale);
         }
 
         // J14
@@ -316,7 +346,7 @@ namespace Tests
         {
             Start("Level1");
             Run("wait 1.2");
-            Assert.Equal(new Vector3(-1.5f, -4.5f, 0f), Find("Cat").transform.position);
+            Assert.Equal(new Vector3(-1.5f, -1.2f, 0f), Find("Cat").transform.position);
             Assert.Contains("[audio] Sfx plays once catWantsPets", Printed);
             Assert.Equal("WaitingForPets", SpriteOf("CatReaction"));
             Run("click Cat");
@@ -363,23 +393,9 @@ namespace Tests
             Assert.True(Exists("WaterSpill(Clone)"));
             Run("wait 9");
             Assert.Equal(2, CountNamed("Trash(Clone)"));
-            Run("mouse 2 -4.5", "down", "axis Mouse X 1", "wait 2.5");
+            Run("mouse 2 -1.2", "down", "axis Mouse X 1", "wait 2.5");
             Assert.False(Exists("WaterSpill(Clone)"));
             Assert.Equal("LitterboxClean", SpriteOf("BoxNoCat"));
-        }
-
-        [Fact]
-        public void StarvingWithAnEmptyBowlKillsTheCat()
-        {
-            Start("Level1");
-            NeedOf(Cat, "Food").value = 0f;
-            Run("wait 0.02");
-            Get<Bowl>("Bowl").Eat();
-            Run("wait 3");
-            Assert.True(Find("DeadCat").activeSelf);
-            Assert.False(Get<SpriteRenderer>("Cat").enabled);
-            Assert.False(Cat.enabled);
-            Assert.Equal(1, Count("[audio] Sfx plays once catDeath"));
         }
 
         [Fact]
@@ -389,7 +405,7 @@ namespace Tests
             Run("wait 0.1");
             Cat.TriggerFinalAction();
             Run("wait 3.5");
-            Assert.Equal(new Vector3(4.5f, -4.5f, 0f), Find("Cat").transform.position);
+            Assert.Equal(new Vector3(4.5f, -1.2f, 0f), Find("Cat").transform.position);
             Assert.Equal("CatSleeping", SpriteOf("Cat"));
             Assert.False(Cat.enabled);
         }

@@ -28,8 +28,10 @@ namespace Tests
             Assert.False(cone.enabled);
             Assert.True(Get<MeshFilter>("FieldOfView").mesh.vertices[26].y > 6f);
 
-            Run("mouse -2 4.5", "down");
+            // Out of her view the drag shows the cone.
+            Run("mouse -2 4.5", "down", "mouse -2.5 5", "wait 0.3");
             Assert.True(cone.enabled);
+            Assert.Equal(3, Full("Sanity"));
             Run("mouse -0.5 4.5");
             for (int i = 0; i < 50 && Full("Sanity") == 3; i++) Run("wait 0.02");
             Assert.Equal(2, Full("Sanity"));
@@ -39,6 +41,8 @@ namespace Tests
             Assert.Equal(new[] { "BedIcon", "BubbleIcon" }, QueueIcons());
             Run("wait 1");
             Assert.Equal(2, Full("Sanity"));
+            Run("up", "wait 0.5");
+            Assert.False(cone.enabled);
         }
 
         [Fact]
@@ -76,22 +80,24 @@ namespace Tests
         }
 
         [Fact]
-        public void AFirstFireClearsHerQueueAndShowsTheExclamationALaterOneQueuesBehind()
+        public void AFirstFireSeenClearsHerQueueAndShowsTheExclamationALaterOneQueuesBehindAndSheResolvesIt()
         {
             Start("Level1");
-            Run("wait 1");
-            NearestSpot(5f, 4f).Ignite();
-            NearestSpot(7f, 5f).Ignite();
-            var fires = Object.FindObjectsByType<Fire>(FindObjectsSortMode.None);
-            Grandma.NotifyInteractableSeen(fires[0].transform.position, fires[0].GetComponent<ActionAdvertiser>());
+            NeedOf(Grandma, "Bladder").value = 0f;
             Run("wait 0.02");
-            Assert.Equal(new[] { "BubbleIcon" }, QueueIcons());
+            NearestSpot(7f, 1f).Ignite();
+            NearestSpot(6f, 1f).Ignite();
+            // At the toilet she faces both fires; they are seen once 3 s old.
+            Run("wait 2.9");
+            Assert.Equal(new[] { "ToiletIcon" }, QueueIcons());
+            Run("wait 0.2");
+            Assert.Equal(new[] { "BubbleIcon", "BubbleIcon" }, QueueIcons());
             Assert.True(Get<SpriteRenderer>("GrandmaReaction").enabled);
             Assert.Equal("Exclamation", SpriteOf("GrandmaReaction"));
-            Grandma.NotifyInteractableSeen(fires[1].transform.position, fires[1].GetComponent<ActionAdvertiser>());
-            Run("wait 0.02");
-            Assert.Equal(new[] { "BubbleIcon", "BubbleIcon" }, QueueIcons());
             Assert.Equal(1, Count("[audio] Sfx plays once exclamation"));
+            Run("wait 4.5");
+            Assert.Contains("tag: Fire", Printed);
+            Assert.Equal(2, Full("Heart"));
         }
 
         // J15
@@ -138,7 +144,7 @@ namespace Tests
         {
             Start("Level1");
             Assert.Equal(5, Object.FindObjectsByType<Ignitable>(FindObjectsSortMode.None).Length);
-            Drag(3f, 3f, 5f, 4f);
+            Drag(3f, 3f, 5f, 1f);
             Run("wait 0.5");
             Assert.Single(Burning());
             Assert.True(Exists("Fire(Clone)"));
@@ -155,7 +161,7 @@ namespace Tests
             Start("Level1");
             foreach (var spot in Object.FindObjectsByType<Ignitable>(FindObjectsSortMode.None)) spot.Set("spreadDelay", 9f);
             Run("wait 0.02");
-            var first = NearestSpot(5f, 4f);
+            var first = NearestSpot(5f, 1f);
             first.Ignite();
             Drag(-6f, 4.5f, first.transform.position.x, first.transform.position.y);
             Run("wait 2.5");

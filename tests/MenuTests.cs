@@ -45,8 +45,10 @@ namespace Tests
         }
 
         [Fact]
-        public void J1_ResetDeletesBothFilesAndEmptiesTheArchive()
+        public void J1_ResetDeletesBothFilesEmptiesTheArchiveAndForgetsTheProgress()
         {
+            GlobalData.doorIntroAlreadyPlayed = true;
+            GlobalData.lastCompletedLevel = 2;
             Start("Level1");
             Run("wait 0.1");
             Assert.True(File.Exists(Path.Combine(saveFolder, "archive.json")));
@@ -55,6 +57,11 @@ namespace Tests
             Assert.False(File.Exists(Path.Combine(saveFolder, "archive.json")));
             Assert.False(File.Exists(Path.Combine(saveFolder, "globaldata.json")));
             Assert.Empty(GenericScriptableObjectArchive.GetArchivedItems<Tutorials.TutorialScriptableObject>("Tutorial", "Tutorials"));
+
+            Run("click CloseSettings", "click Start", "wait 0.1");
+            Assert.Equal("IntroTextScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            Run("click Continue", "wait 2.2");
+            Assert.False(Get<Button>("Level2Button").interactable || Get<Button>("Level3Button").interactable);
         }
 
         [Fact]
@@ -208,7 +215,11 @@ namespace Tests
             Assert.Equal(0, DiaryManager.Instance.currentDayNumber.Value);
             Assert.Equal(DiaryManager.Instance.diaryDaysToShow[0].contentTexts[1], ui.contentTextLeft.text);
 
-            Run("click NextPage", "click CloseDiary", "click Diary", "click NextPage", "click NextPage");
+            // Read to the end, closed and reopened, it pages again from the first day.
+            for (int i = 0; i < 10 && ui.nextPageButton.interactable; i++) Run("click NextPage");
+            Run("click CloseDiary", "click Diary");
+            Assert.True(ui.nextPageButton.interactable);
+            Run("click NextPage", "click NextPage");
             Assert.Equal(DiaryManager.Instance.diaryDaysToShow[1].headerText, ui.headerText.text);
         }
 

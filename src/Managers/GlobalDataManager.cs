@@ -16,8 +16,8 @@ namespace Managers
     public static class GlobalData
     {
         /// <summary>
-        /// Defaults are used until LoadData succeeds. If no file exists, the defaults stay in
-        /// place.
+        /// Defaults are used until LoadData succeeds. If no file exists, LoadData puts the
+        /// defaults back.
         /// </summary>
         private static SaveData _data = new SaveData();
 
@@ -63,6 +63,8 @@ namespace Managers
                 // The loaded object replaces the defaults as a whole.
                 _data = JsonUtility.FromJson<SaveData>(json);
             }
+            else
+                _data = new SaveData();
         }
     }
 }

@@ -21,6 +21,7 @@ namespace Managers {
             if (File.Exists(globalDataPath)) {
                 File.Delete(globalDataPath);
             }
+            GlobalData.LoadData();
             // A GenericScriptableObjectArchive must be present in the scene.
             GenericScriptableObjectArchive archive = FindFirstObjectByType<GenericScriptableObjectArchive>();
             archive.SetReset();

@@ -78,14 +78,14 @@ namespace DialogueSystem.Diary
             {
                 EnableNextAndPreviousButton();
                 currentPageInDay.Value = 0;
-                previousPageButton.interactable = false;
+                UpdateButtonStates();
                 SetInputTextOnCanvas(currentDay.contentTexts[0]);
             }
             else if (DiaryManager.Instance.diaryDaysToShow.Count > 1)
             {
                 EnableNextAndPreviousButton();
                 currentPageInDay.Value = 0;
-                previousPageButton.interactable = false;
+                UpdateButtonStates();
                 SetInputTextOnCanvas(currentDay.contentTexts[0]);
             }
             else
