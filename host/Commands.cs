@@ -3,6 +3,7 @@ using System.Collections;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -12,7 +13,7 @@ namespace Host
 {
     /// <summary>
     /// Typed input, one command a line: load, wait, key, axis, scroll, mouse, down, up, click, hover,
-    /// show, dialogue. Unknown commands and names print an error and the program goes on.
+    /// show, select, dialogue. Unknown commands and names print an error and the program goes on.
     /// </summary>
     public static class Commands
     {
@@ -70,6 +71,11 @@ namespace Host
                         break;
                     case "show":
                         Console.WriteLine(Show(Require(rest)));
+                        break;
+                    case "select":
+                        var dropdown = Require(words[1]).GetComponent<TMP_Dropdown>() ?? throw new ArgumentException($"'{words[1]}' is not a dropdown");
+                        dropdown.value = int.Parse(words[2], CultureInfo.InvariantCulture);
+                        Simulation.Step();
                         break;
                     case "dialogue":
                         var runner = UnityEngine.Object.FindAnyObjectByType<DialogueRunner>();
