@@ -39,10 +39,16 @@ namespace Yarn.Unity
 
         /// <summary>
         /// Stub only: runs a command line such as "choiceMade let_her_go" the way a dialogue option
-        /// would, calling the handler named by the first word with the second word.
+        /// would, calling the handler named by the first word with the second word. Outside a running
+        /// dialogue it only warns, as no option can be chosen then.
         /// </summary>
         public void RunCommand(string line)
         {
+            if (!IsDialogueRunning)
+            {
+                Debug.LogWarning($"Dialogue: no dialogue is running, command '{line}' ignored");
+                return;
+            }
             string[] words = (line ?? string.Empty).Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0 || !commandHandlers.TryGetValue(words[0], out var handler))
             {
