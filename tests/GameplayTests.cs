@@ -247,6 +247,9 @@ namespace Tests
         {
             Start("Level3");
             Get<HUDManager>("HUD").startTimeSeconds = 1;
+            Run("wait 0.1", "dialogue choiceMade let_her_go");
+            Assert.Equal("Level3", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            Assert.DoesNotContain("Scene OutroPresentScene loaded", Printed);
             Run("wait 3");
             Assert.Contains("[audio] Music stops", Printed);
             Assert.True(Find("LinePresenter").activeSelf);

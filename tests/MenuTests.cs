@@ -144,11 +144,13 @@ namespace Tests
         [Fact]
         public void J5_HubLocksButtonsThenUnlocksReachedLevels()
         {
-            GlobalData.lastCompletedLevel = 1;
             Start("IntroScene");
+            Get<LevelSelectionController>("LevelSelectionController").OnLevelTwoButton();
             Run("wait 1");
+            Assert.Equal("IntroScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
             Assert.All(new[] { "Level1Button", "Level2Button", "MainMenuButton" }, b => Assert.False(Get<Button>(b).interactable));
 
+            GlobalData.lastCompletedLevel = 1;
             Run("wait 1.1");
             Assert.True(Get<Button>("Level1Button").interactable);
             Assert.True(Get<Button>("Level2Button").interactable);
@@ -160,24 +162,9 @@ namespace Tests
             Assert.Equal("IntroScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
             Run("click Level2Button");
             Assert.Equal("Level2", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
-        }
-
-        [Fact]
-        public void J5_LevelButtonsFollowLastCompletedLevel()
-        {
-            Start("IntroScene");
-            var levels = Get<LevelSelectionController>("LevelSelectionController");
-            levels.OnLevelTwoButton();
-            Run("wait 0.02");
-            Assert.Equal("IntroScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
-            levels.OnLevelOneButton();
-            Run("wait 0.02");
-            Assert.Equal("Level1", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 
             GlobalData.lastCompletedLevel = 2;
-            Run("load IntroScene");
-            Get<LevelSelectionController>("LevelSelectionController").OnLevelThreeButton();
-            Run("wait 0.02");
+            Run("load IntroScene", "wait 2.1", "click Level3Button");
             Assert.Equal("Level3", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
             Run("load IntroScene", "wait 2.1", "click IntroButton");
             Assert.Equal("IntroTextScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
@@ -264,8 +251,7 @@ namespace Tests
             Run("click DropdownButton");
             Assert.Equal("Error: Please make a selection", Get<TextMeshProUGUI>("DropdownText").text);
 
-            Get<TMP_Dropdown>("DropdownWithPlaceholder").value = 2;
-            Run("click DropdownButton");
+            Run("select DropdownWithPlaceholder 2", "click DropdownButton");
             Assert.Equal("Selected values:\n0 - 2", Get<TextMeshProUGUI>("DropdownText").text);
         }
     }
