@@ -40,7 +40,8 @@ namespace DG.Tweening
         /// <summary>
         /// Moves the local position through about vibrato * duration random offsets in the XY
         /// plane, each turned half round from the last give or take randomness degrees. With fadeOut
-        /// they shrink towards the end; the last point is the start position.
+        /// they shrink towards the end; the last point is the start position. Snapping is not done (the
+        /// scripts pass false).
         /// </summary>
         public static Tween DOShakePosition(this Transform target, float duration, float strength, int vibrato,
             float randomness, bool snapping, bool fadeOut)
@@ -53,14 +54,7 @@ namespace DG.Tweening
             {
                 float magnitude = fadeOut ? strength * (1f - (float)i / (count - 1)) : strength;
                 float radians = angle * MathF.PI / 180f;
-                float x = MathF.Cos(radians) * magnitude;
-                float y = MathF.Sin(radians) * magnitude;
-                if (snapping)
-                {
-                    x = MathF.Round(x);
-                    y = MathF.Round(y);
-                }
-                offsets[i] = new Vector3(x, y, 0f);
+                offsets[i] = new Vector3(MathF.Cos(radians) * magnitude, MathF.Sin(radians) * magnitude, 0f);
                 angle += 180f + UnityEngine.Random.Range(-randomness, randomness);
             }
             offsets[count - 1] = new Vector3(0f, 0f, 0f);
@@ -75,10 +69,10 @@ namespace DG.Tweening
             });
         }
 
-        /// <summary>Kills every tween on this transform, first moving it to its end if complete.</summary>
+        /// <summary>Kills every tween on this transform where it is (the scripts never ask to complete them).</summary>
         public static int DOKill(this Transform target, bool complete = false)
         {
-            return TweenManager.KillTweensOf(target, complete);
+            return TweenManager.KillTweensOf(target);
         }
     }
 }

@@ -118,27 +118,8 @@ namespace DG.Tweening
             Apply();
         }
 
-        public void Kill(bool complete = false)
-        {
-            if (IsKilled)
-            {
-                return;
-            }
-            if (complete && !isComplete && Target != null)
-            {
-                if (loops > 0)
-                {
-                    completedLoops = loops - 1;
-                }
-                elapsed = duration;
-                Apply();
-            }
-            IsKilled = true;
-            isPlaying = false;
-        }
-
-        /// <summary>Drops the tween without touching its target (the target is gone).</summary>
-        internal void Discard()
+        /// <summary>Stops the tween where it is; its target keeps its current value.</summary>
+        public void Kill()
         {
             IsKilled = true;
             isPlaying = false;

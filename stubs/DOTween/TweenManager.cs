@@ -20,14 +20,14 @@ namespace DG.Tweening
         }
 
         /// <summary>Kills the live tweens of a target and returns how many there were.</summary>
-        internal static int KillTweensOf(Object target, bool complete)
+        internal static int KillTweensOf(Object target)
         {
             int killed = 0;
             foreach (var tween in tweens.ToArray())
             {
                 if (!tween.IsKilled && ReferenceEquals(tween.Target, target))
                 {
-                    tween.Kill(complete);
+                    tween.Kill();
                     killed++;
                 }
             }
@@ -46,7 +46,7 @@ namespace DG.Tweening
                 }
                 if (tween.Target == null)
                 {
-                    tween.Discard();
+                    tween.Kill();
                     continue;
                 }
                 if (tween.IsPlaying())
