@@ -46,12 +46,12 @@ namespace Host
             cam.Add<Camera>(("orthographicSize", 6f));
 
             var audio = Obj("AudioManager");
-            AudioSource Source(string name, bool loop = false, string clip = null) =>
-                Obj(name, audio.transform).Add<AudioSource>(("loop", loop), ("clip", clip == null ? null : Clip(clip)));
+            AudioSource Source(string name, string clip = null) =>
+                Obj(name, audio.transform).Add<AudioSource>(("clip", clip == null ? null : Clip(clip)));
             var clips = new List<(string, object)>
             {
-                ("musicSource", Source("Music", true)), ("fireSfxSource", Source("FireLoop", true, "fireLoop")),
-                ("sfxSource", Source("Sfx")), ("cleanPuddleSource", Source("CleanPuddle", true, "cleanPuddle")),
+                ("musicSource", Source("Music")), ("fireSfxSource", Source("FireLoop", "fireLoop")),
+                ("sfxSource", Source("Sfx")), ("cleanPuddleSource", Source("CleanPuddle", "cleanPuddle")),
             };
             foreach (var field in new[] { "loseMusic", "stoveClip", "toiletClip", "bathtubClip", "exclamationClip", "catHungryClip",
                          "catWantsPetsClip", "catSatisfiedClip", "catPeeClip", "catDeathClip", "springSnapClip", "insertClip",

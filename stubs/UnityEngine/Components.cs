@@ -35,7 +35,6 @@ namespace UnityEngine
 
         private Material() { }
         public Material(Shader shader) { name = shader != null ? shader.name : "Material"; }
-        public Material(Material source) { color = source.color; name = source.name; }
 
         public void SetFloat(int nameID, float value)
         {
@@ -163,14 +162,12 @@ namespace UnityEngine
         [SerializeField] private float rateOverTime = 10f;
         [SerializeField] private float velocityX;
         [SerializeField] private float velocityY;
-        public bool isPlaying { get; private set; }
 
         public EmissionModule emission => new EmissionModule(this);
         public VelocityOverLifetimeModule velocityOverLifetime => new VelocityOverLifetimeModule(this);
 
         public void Play()
         {
-            isPlaying = true;
             Debug.Log($"[particles] {name} plays");
         }
 
@@ -217,7 +214,6 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool loop;
         public bool isPlaying { get; private set; }
 
         public void Play()

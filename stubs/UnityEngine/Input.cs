@@ -46,8 +46,6 @@ namespace UnityEngine
 
         public static void Scroll(float amount) => scrollNextFrame += amount;
 
-        public static void SetMouseScreenPosition(Vector3 screenPosition) => mousePosition = screenPosition;
-
         /// <summary>
         /// Puts the pointer over a world point, through the main camera.
         /// </summary>

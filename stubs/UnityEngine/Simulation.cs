@@ -123,10 +123,8 @@ namespace UnityEngine
             while (fixedAccumulator >= Time.fixedDeltaTime - 1e-6f)
             {
                 fixedAccumulator -= Time.fixedDeltaTime;
-                Time.inFixedStep = true;
                 Broadcast("FixedUpdate");
                 Physics2D.Simulate(Time.fixedDeltaTime);
-                Time.inFixedStep = false;
             }
 
             Input.DeliverMouseMessages();
@@ -380,16 +378,13 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
-        public static float unscaledTime { get; private set; }
         public static float fixedDeltaTime = 0.02f;
         public static int frameCount { get; private set; }
-        internal static bool inFixedStep;
 
         internal static void BeginFrame(float dt)
         {
             frameCount++;
             unscaledDeltaTime = dt;
-            unscaledTime += dt;
             deltaTime = dt * timeScale;
             time += deltaTime;
         }
@@ -397,7 +392,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             timeScale = 1f;
-            deltaTime = unscaledDeltaTime = time = unscaledTime = 0f;
+            deltaTime = unscaledDeltaTime = time = 0f;
             frameCount = 0;
         }
     }
@@ -420,8 +415,6 @@ namespace UnityEngine
                 return path;
             }
         }
-
-        public static bool isPlaying => true;
 
         public static void Quit()
         {
