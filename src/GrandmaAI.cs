@@ -152,9 +152,9 @@ public class GrandmaAI : UtilityAI
                 Debug.Log($"INTERACTABLE FOUND! Resolved interactable at {col.transform.position}, tag: {col.tag}");
 
                 foundInteractable = true;
+                col.gameObject.SetActive(false); // out of the cone at once
                 // Destroy takes effect at the end of the frame, so the GetComponent calls below
                 // still see the object.
-                col.gameObject.SetActive(false); // out of the cone at once
                 Destroy(col.gameObject); // removes from scene
                 if(col.gameObject.GetComponent<ActionAdvertiser>()?.actionName == "Banana")
                 {
