@@ -141,6 +141,15 @@ public class GrandmaAI : UtilityAI
 
         yield return new WaitForSeconds(interactableTolerance);
 
+        // The final action, a first fire or the dead cat may have cleared the action during the
+        // wait: then nothing is resolved, and she goes on to what was queued instead.
+        if (currentAction == null)
+        {
+            isResolvingInteractable = false;
+            isWaiting = false;
+            yield break;
+        }
+
         bool foundInteractable = false;
 
         var colliders = Physics2D.OverlapCircleAll(currentAction.fixedTargetPosition.Value, interactableTolerance, resolveLayerMask);

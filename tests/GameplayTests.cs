@@ -244,13 +244,18 @@ namespace Tests
             Assert.Equal(new Vector3(0f, 2.5f, -10f), Find("Main Camera").transform.position);
         }
 
-        // J12
+        // J12, with the timer ending during her 2 s wait at a queued banana: the banana stays.
         [Fact]
         public void TheFinalActionToBedSavesTheLevelAndShowsTheWinScreen()
         {
             Start("Level1");
-            Get<HUDManager>("HUD").startTimeSeconds = 1;
-            Run("wait 3");
+            Get<HUDManager>("HUD").startTimeSeconds = 12;
+            Run("wait 4.2");
+            var banana = Find("Banana");
+            Grandma.NotifyInteractableSeen(banana.transform.position, banana.GetComponent<ActionAdvertiser>());
+            Run("wait 11");
+            Assert.Matches(new Regex("DISTANCE.*Trigger Final Action", RegexOptions.Singleline), Printed);
+            Assert.True(Exists("Banana"));
             Assert.True(Find("WinScreen").activeSelf);
             Assert.Equal(0f, Time.timeScale);
             Assert.Equal(1, Managers.GlobalData.lastCompletedLevel);
