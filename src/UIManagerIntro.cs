@@ -61,7 +61,7 @@ public class UIManagerIntro : MonoBehaviour
 
     public void OnRestartButton()
     {
-        Time.timeScale = 1f;
+        SetPaused(false);
         SceneManager.LoadScene(SceneManager.GetActiveScene().name);
     }
 

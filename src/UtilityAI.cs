@@ -181,8 +181,8 @@ public abstract class UtilityAI : MonoBehaviour
 
     /// <summary>
     /// Scores every ActionAdvertiser in the scene and skips those whose need is missing. Scores
-    /// within 0.1 of the best are picked at random. At least one advertiser must match a need,
-    /// because Max throws on an empty list.
+    /// within 0.1 of the best are picked at random. When no advertiser matches a need, there is no
+    /// action.
     /// </summary>
     protected virtual GrandmaAction SelectBestAction()
     {
@@ -207,6 +207,8 @@ public abstract class UtilityAI : MonoBehaviour
             }
         }
 
+        if (possible.Count == 0)
+            return null;
         float maxScore = possible.Max(a => a.score);
         var best = possible.Where(a => Mathf.Abs(a.score - maxScore) < 0.1f).ToList();
 

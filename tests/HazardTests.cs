@@ -4,6 +4,7 @@ using Hazards;
 using Host;
 using SpringConstrainedPickup;
 using UnityEngine;
+using UnityEngine.Tilemaps;
 using Xunit;
 
 namespace Tests
@@ -136,6 +137,9 @@ namespace Tests
             Assert.Equal(0f, animator.speed);
             Assert.Equal(0f, Get<ParticleSystem>("BubblesSmall").emission.rateOverTime.constant);
             Assert.Equal(2, Count("CleanPuddle pauses"));
+            // A new scrub plays the sound again.
+            Run("down", "wait 0.1");
+            Assert.Equal(3, Count("CleanPuddle plays"));
         }
 
         // J16
@@ -170,6 +174,28 @@ namespace Tests
             Assert.Contains("[audio] FireLoop stops", Printed.Substring(Printed.IndexOf("[audio] FireLoop plays fireLoop")));
             Run("up", "wait 4");
             Assert.Empty(Burning());
+            // Left on the carpet, it no longer ends the drag of another object.
+            Run("mouse -2 4.5", "down", "mouse -2.5 5", "wait 0.3");
+            Assert.True(Get<MeshRenderer>("FieldOfView").enabled);
+        }
+
+        [Fact]
+        public void ASpotInsideAWiderCarpetIsLinkedToAllSixNeighbours()
+        {
+            Simulation.SceneBuilder = _ =>
+            {
+                var spot = Kit.Prefab("Ignitable");
+                spot.tag = "Ignitable";
+                spot.Add<CircleCollider2D>(("isTrigger", true));
+                spot.Add<Ignitable>();
+                var carpet = Kit.Obj("Carpet");
+                carpet.tag = "IgnitableArea";
+                carpet.Add<TilemapRenderer>().bounds = new Bounds(Vector3.zero, new Vector3(5f, 3f, 0f));
+                Kit.Obj("IgnitableManager").Add<IgnitableManager>(("ignitableRadius", 0.5f), ("ignitablePrefab", spot));
+            };
+            Simulation.LoadScene("Carpet");
+            Run("wait 0.02");
+            Assert.Equal(2, Count("have 6 neighbours"));
         }
 
         [Fact]

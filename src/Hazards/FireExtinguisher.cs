@@ -33,7 +33,7 @@ public class FireExtinguisher : Hazard
                     }
                 }
             }
-            else {
+            else if (extinguish_PS.activeSelf) {
                 extinguish_PS.SetActive(false);
                 if (PlayerInteraction.Instance != null)
                 {

@@ -38,8 +38,7 @@ namespace Hazards
 
         private void Awake()
         {
-            // Only the first instance is kept. Later ones are destroyed, but the rest of Awake
-            // still runs for them.
+            // Only the first instance is kept. Later ones are destroyed and build no grid.
             if(Instance == null)
             {
                 Instance = this;
@@ -47,6 +46,7 @@ namespace Hazards
             {
                 Destroy(gameObject);
                 Destroy(this);
+                return;
             }
 
             GetAllIgnitableAreaObjects();
@@ -171,7 +171,7 @@ namespace Hazards
             filter.SetLayerMask(~0); // ignore layers, we filter by tag below
 
             // Reuse this buffer for every call to Overlap()
-            var hits = new Collider2D[4];
+            var hits = new List<Collider2D>();
 
             for (int a = 0; a < ignitables.Count; a++)
             {

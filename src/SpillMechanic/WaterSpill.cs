@@ -21,6 +21,7 @@ namespace SpillMechanic {
         public SerializedDictionary<ParticleSystem, float> ratesOverTimePS;
         [SerializeField] public float fastSpeedThreshold = 0.2f;
         [SerializeField][Header("Hysteresis")][Range(0f, 0.9f)] private float hysteresisFactor = 0.7f;
+        private bool isFast;
 
         void OnEnable(){
             bubblesPS = GameObject.Find("NormalBubble_DiscreteSizeChange");
@@ -45,7 +46,6 @@ namespace SpillMechanic {
             float smoothedSpeed = 0f;
             // how much of the new frame delta to blend in each frame (0–1)
             float smoothing = 0.05f;
-            bool isFast = false;
             float onThresh = fastSpeedThreshold;
             // Hysteresis: with threshold 0.2 and factor 0.7, fast turns on at 0.2 and off only
             // below 0.14, so the sound does not flicker near the edge.
@@ -145,6 +145,8 @@ namespace SpillMechanic {
             waterSpillAnimator.speed = 0f;
             SetEmissionRatesOverTime(true);
             AudioManager.Instance.PauseCleanPuddle();
+            // The next scrub that turns fast plays the paused sound again.
+            isFast = false;
             if (PlayerInteraction.Instance != null)
             {
                 PlayerInteraction.Instance.StopInteraction();

@@ -135,7 +135,7 @@ namespace SpringConstrainedPickup {
 
         void FixedUpdate() {
             Debug.Log($"pickup != null: {pickup != null}");
-            Debug.Log($"!pickup.springBroke: {!pickup.springBroke}");
+            Debug.Log($"!pickup.springBroke: {pickup != null && !pickup.springBroke}");
 
             if (pickup != null && !pickup.springBroke) {
                 // The connected body is read again each physics step because the joint clears it
@@ -146,6 +146,7 @@ namespace SpringConstrainedPickup {
                 }
                 else {
                     DisableLineRenderer();
+                    return;
                 }
                 Debug.Log("Set Start and End");
                 Vector3 startPosition = transform.position;

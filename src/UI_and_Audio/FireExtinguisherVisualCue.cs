@@ -71,12 +71,12 @@ namespace UI_and_Audio
         }
 
         /// <summary>
-        /// Pauses the tweens and sets alpha to zero, leaving each colour's RGB as it is.
+        /// Kills the tweens and sets alpha to zero, leaving each colour's RGB as it is.
         /// </summary>
         public void StopReturnCue()
         {
-            fireExtinguisherIconTween?.Pause();
-            innerSquareTween?.Pause();
+            fireExtinguisherIconTween?.Kill();
+            innerSquareTween?.Kill();
 
             Color iconTargetColor = fireExtinguisherIcon.color;
             Color innerTargetColor = background.color;

@@ -22,9 +22,10 @@ namespace UI_and_Audio
         {
             foreach (var obj in scalePulsingGameObjects)
             {
-                // Loops forever between the current scale and 2.1. It uses unscaled time, so it
-                // still runs when Time.timeScale is zero.
-                obj.transform.DOScale(2.1f, scalePulseDuration)
+                // Loops forever between the current scale and endScalePulseValue. It uses unscaled
+                // time, so it still runs when Time.timeScale is zero. A re-enable replaces it.
+                obj.transform.DOKill();
+                obj.transform.DOScale(endScalePulseValue, scalePulseDuration)
                     .SetLoops(-1, LoopType.Yoyo)
                     .SetEase(Ease.InOutQuad)
                     .SetUpdate(true);
@@ -33,6 +34,7 @@ namespace UI_and_Audio
             foreach(var obj in colorPulsingGameObjects)
             {
                 // Every listed object needs a TextMeshProUGUI, or this call throws.
+                obj.GetComponent<TextMeshProUGUI>().DOKill();
                 obj.GetComponent<TextMeshProUGUI>().DOColor(destinationColor, colorPulseDuration)
                     .SetLoops(-1, LoopType.Yoyo)
                     .SetEase(Ease.InOutQuad)

@@ -69,8 +69,8 @@ namespace DG.Tweening
             });
         }
 
-        /// <summary>Kills every tween on this transform where it is (the scripts never ask to complete them).</summary>
-        public static int DOKill(this Transform target, bool complete = false)
+        /// <summary>Kills every tween on this component where it is (the scripts never ask to complete them).</summary>
+        public static int DOKill(this Component target, bool complete = false)
         {
             return TweenManager.KillTweensOf(target);
         }

@@ -22,16 +22,15 @@ namespace UnityEngine
         /// <summary>
         /// Fills results with the other colliders overlapping this one that pass the filter; returns the count.
         /// </summary>
-        public int Overlap(ContactFilter2D filter, Collider2D[] results)
+        public int Overlap(ContactFilter2D filter, List<Collider2D> results)
         {
-            int count = 0;
+            results.Clear();
             foreach (var other in Physics2D.ActiveColliders())
             {
-                if (count >= results.Length) break;
                 if (other == this || !filter.Accepts(other) || !Physics2D.Overlaps(this, other)) continue;
-                results[count++] = other;
+                results.Add(other);
             }
-            return count;
+            return results.Count;
         }
 
         /// <summary>
