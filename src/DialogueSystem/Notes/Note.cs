@@ -22,10 +22,10 @@ namespace DialogueSystem.Notes
 
         private void Start()
         {
-            var getNextLevelAfterComplete = GlobalData.lastCompletedLevel;
+            var lastCompletedLevel = GlobalData.lastCompletedLevel;
             // Uses GlobalData.lastCompletedLevel directly as the index, so allNotes needs an entry
             // for every value it can take.
-            noteSO = allNotes[getNextLevelAfterComplete];
+            noteSO = allNotes[lastCompletedLevel];
 
             // The mouse observables need a collider on this object; AddTo ends the subscriptions
             // when it is destroyed.
