@@ -40,12 +40,10 @@ namespace DialogueSystem
 
         private void OnChoiceMade(string choice)
         {
-            string playerChoice = choice;
-            
-            Debug.Log("Player chose: " + playerChoice);
+            Debug.Log("Player chose: " + choice);
 
             // Unknown choice strings are only logged; no scene is loaded.
-            switch (playerChoice)
+            switch (choice)
             {
                 case "let_her_go":
                     HandleLetHerGo();

@@ -97,7 +97,7 @@ namespace SpillMechanic {
 
                     SetEmissionRatesOverTime(false);
                     bubblesPS.transform.position = transform.position;
-                    waterSpillAnimator.speed = (1 * waterSpillAnimationSpeedMultiplier);
+                    waterSpillAnimator.speed = waterSpillAnimationSpeedMultiplier;
                 }
                 else {
                     SetEmissionRatesOverTime(true);

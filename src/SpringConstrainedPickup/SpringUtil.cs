@@ -169,9 +169,8 @@ namespace SpringConstrainedPickup {
             // Emit particles
             springBrokePS.transform.position = connectedRigidBody2D.transform.position + new Vector3(force.x, force.y, 0);
             ParticleSystem.VelocityOverLifetimeModule velocityModule = springBrokePS.velocityOverLifetime;
-            Vector2 initialForce = force;
-            velocityModule.x = initialForce.x * 15;
-            velocityModule.y = initialForce.y * 15;
+            velocityModule.x = force.x * 15;
+            velocityModule.y = force.y * 15;
 
             springBrokePS.Play();
 
