@@ -46,7 +46,6 @@ namespace Tests
 
     public class GameplayTests : LevelTest
     {
-        // J8
         [Fact]
         public void GrandmaWalksToHerNeediestStationWaitsItsBarsAndRestoresTheNeed()
         {
@@ -84,7 +83,6 @@ namespace Tests
             Assert.All(new[] { "stove", "toilet", "bathtub" }, clip => Assert.Equal(1, Count($"[audio] Sfx plays once {clip}")));
         }
 
-        // J10
         [Fact]
         public void GrandmaResolvesTheBananaSheSawDraggedOnce()
         {
@@ -113,7 +111,6 @@ namespace Tests
             Assert.False(line.enabled);
         }
 
-        // J14 and J10
         [Fact]
         public void StarvingWithAnEmptyBowlKillsTheCatWhereItStandsAndGrandmaFindsIt()
         {
@@ -153,7 +150,6 @@ namespace Tests
             Assert.Equal(3, Full("Heart"));
         }
 
-        // J11
         [Fact]
         public void TheTimerCountsDownAndAtZeroSendsGrandmaAndTheCatToBed()
         {
@@ -244,7 +240,7 @@ namespace Tests
             Assert.Equal(new Vector3(0f, 2.5f, -10f), Find("Main Camera").transform.position);
         }
 
-        // J12, with the timer ending during her 2 s wait at a queued banana: the banana stays.
+        // The timer ends during her 2 s wait at a queued banana: the banana stays.
         [Fact]
         public void TheFinalActionToBedSavesTheLevelAndShowsTheWinScreen()
         {
@@ -289,7 +285,6 @@ namespace Tests
             Assert.Contains("Scene Outro loaded", Printed);
         }
 
-        // J13
         [Fact]
         public void EscapePausesTheLevelAndRestartResetsTime()
         {
@@ -348,7 +343,6 @@ namespace Tests
             Assert.Equal(0f, Time.timeScale);
         }
 
-        // J14
         [Fact]
         public void TheCatAsksForPetsAndAClickGivesAHeart()
         {
@@ -418,7 +412,6 @@ namespace Tests
             Assert.False(Cat.enabled);
         }
 
-        // J18
         [Fact]
         public void KeysAndEdgesPanAndTheWheelZoomsWithinTheBounds()
         {

@@ -18,7 +18,6 @@ namespace Tests
             Object.FindObjectsByType<Ignitable>(FindObjectsSortMode.None)
                 .OrderBy(i => Vector2.Distance(i.transform.position, new Vector2(x, y))).First();
 
-        // J9
         [Fact]
         public void ADraggedBananaInHerViewCostsSanityAndQueuesHerReaction()
         {
@@ -101,7 +100,6 @@ namespace Tests
             Assert.Equal(2, Full("Heart"));
         }
 
-        // J15
         [Fact]
         public void ScrubbingASpillFastCleansIt()
         {
@@ -142,7 +140,6 @@ namespace Tests
             Assert.Equal(3, Count("CleanPuddle plays"));
         }
 
-        // J16
         [Fact]
         public void ACandleIgnitesTheCarpetAndTheFireSpreadsAfterTheDelay()
         {
@@ -214,7 +211,6 @@ namespace Tests
             Assert.Equal(0f, icon.color.a);
         }
 
-        // J17
         [Fact]
         public void ADraggedBananaPullsOnATintedSpringAndTheBinDestroysIt()
         {

@@ -35,7 +35,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J1_SaveIsWrittenAtOnceAndReadBackByANewRun()
+        public void SaveIsWrittenAtOnceAndReadBackByANewRun()
         {
             RunProgram("load IntroTextScene\n");
             Assert.Contains("\"doorIntroAlreadyPlayed\": true", File.ReadAllText(Path.Combine(saveFolder, "globaldata.json")));
@@ -45,7 +45,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J1_ResetDeletesBothFilesEmptiesTheArchiveAndForgetsTheProgress()
+        public void ResetDeletesBothFilesEmptiesTheArchiveAndForgetsTheProgress()
         {
             GlobalData.doorIntroAlreadyPlayed = true;
             GlobalData.lastCompletedLevel = 2;
@@ -65,7 +65,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J2_MainMenuStartSettingsQuitAndPulse()
+        public void MainMenuStartSettingsQuitAndPulse()
         {
             Start("MainMenu");
             Run("click Start", "wait 0.1");
@@ -91,7 +91,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J3_TutorialsListArchivedTutorialsAndPageThroughThem()
+        public void TutorialsListArchivedTutorialsAndPageThroughThem()
         {
             Start("MainMenu");
             Assert.False(Get<Button>("Tutorials").interactable);
@@ -129,7 +129,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J4_IntroSavesFlagPlaysTimelineAndEscapePauses()
+        public void IntroSavesFlagPlaysTimelineAndEscapePauses()
         {
             Start("IntroTextScene");
             Assert.True(GlobalData.doorIntroAlreadyPlayed);
@@ -149,7 +149,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J5_HubLocksButtonsThenUnlocksReachedLevels()
+        public void HubLocksButtonsThenUnlocksReachedLevels()
         {
             Start("IntroScene");
             Get<LevelSelectionController>("LevelSelectionController").OnLevelTwoButton();
@@ -180,7 +180,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J6_DiarySplitsPagesAndCrossesDays()
+        public void DiarySplitsPagesAndCrossesDays()
         {
             Start("Level3");
             Assert.Equal(3, DiaryManager.Instance.diaryDaysToShow.Count);
@@ -211,7 +211,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J6_LoadModePicksThePastDays()
+        public void LoadModePicksThePastDays()
         {
             Start("Level1");
             Assert.Equal(new[] { "DiaryPage_Day1_Past" }, DiaryManager.Instance.diaryDaysToShow.Select(d => d.name));
@@ -220,7 +220,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J7_NoteFollowsLastCompletedLevelAndSwapsOnHover()
+        public void NoteFollowsLastCompletedLevelAndSwapsOnHover()
         {
             GlobalData.lastCompletedLevel = 2;
             Start("IntroScene");
@@ -240,7 +240,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J19_ButtonsAndPagesPlayTheirSoundsAndEachSceneItsMusic()
+        public void ButtonsAndPagesPlayTheirSoundsAndEachSceneItsMusic()
         {
             Start("MainMenu");
             Run("hover Settings", "click Settings");
@@ -256,7 +256,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J20_DropdownSampleWritesValuesOrTheError()
+        public void DropdownSampleWritesValuesOrTheError()
         {
             Start("MainMenu");
             Run("click DropdownButton");
